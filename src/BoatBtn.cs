@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class BoatBtn : MonoBehaviour {
+
+    public GameObject boat;
+
+    void Awake()
+    {
+        // Starts hidden at zero scale; Boat scales it to 1 when the player boards.
+        GetComponent<UnityEngine.UI.Image>().transform.localScale = new Vector3(0, 0, 0);
+    }
+
+    public void SkipBoat()
+    {
+        if (boat != null)
+        boat.GetComponent<Boat>().SetInBoatFalse();
+    }
+}
