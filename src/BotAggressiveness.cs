@@ -1,0 +1,6 @@
+public enum BotAggressiveness
+{
+    Calm,
+    Aggressive,
+    Defends
+}

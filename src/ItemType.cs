@@ -1,0 +1,6 @@
+public enum ItemType
+{
+    FriedMeat,
+    AnimalSkin,
+    Fish
+}
