@@ -240,16 +240,16 @@ namespace UnityEngine
         public static void Frame(float deltaTime)
         {
             Time.deltaTime = deltaTime;
-            MonoBehaviour[] live = objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components)
-                .OfType<MonoBehaviour>().Where(b => b.enabled).ToArray();
+            Component[] parts = objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).ToArray();
+            MonoBehaviour[] live = parts.OfType<MonoBehaviour>().Where(b => b.enabled).ToArray();
             foreach (MonoBehaviour b in live.Where(b => !b.started))
             {
                 b.started = true;
                 b.Call("Start");
             }
             Each(live, "FixedUpdate");
-            foreach (Rigidbody rb in objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Rigidbody>().ToArray())
-                rb.Step(deltaTime);
+            foreach (Rigidbody rb in parts.OfType<Rigidbody>())
+                if (rb.gameObject.activeInHierarchy) rb.Step(deltaTime);
             Each(live, "Update");
             foreach (GameObject g in doomed.ToArray()) Remove(g);
             doomed.Clear();
