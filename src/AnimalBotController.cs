@@ -92,7 +92,7 @@ public class AnimalBotController : MonoBehaviour
 
     	sound = GetComponent<AudioSource>();
 		// hasSound can be set by this line but is never cleared here, so an Inspector value of
-		// true stays true; soundGetHit is not checked.
+		// true stays true; soundGetHit is not checked, and PlaySound skips a missing clip.
 		if(soundAttack != null && soundDeath != null)hasSound = true;
     	v0 = transform.position;
     }
@@ -195,7 +195,11 @@ public class AnimalBotController : MonoBehaviour
                     // destroyed.
                     underWaterTimer = underWaterTimer > 0f ? underWaterTimer + Time.deltaTime : 0f;
                     if (underWaterTimer > 3f)
+                    {
+                        if (parentSpawnPoint != null) parentSpawnPoint.bots.Remove(gameObject);
+                        if (SpawnAnimalBot.Bots.Contains(gameObject)) SpawnAnimalBot.Bots.Remove(gameObject);
                         Destroy(gameObject);
+                    }
 
 					if(parentSpawnPoint)
 						currentDistanceFromSP = Vector3.Distance(parentSpawnPoint.transform.position, transform.position);
@@ -315,8 +319,8 @@ public class AnimalBotController : MonoBehaviour
                                         ChangeState(BotState.Attack);
                                         canAttack = false;
                                         attackTimer = attackTime;
-                                        // Integer division: damage 1 deals 0 and damage 3 deals 1.
-                                        GameController.Instance.playerData.ChangeHealth(-damage / 2);
+                                        // Half the damage: damage 1 deals 0.5 and damage 3 deals 1.5.
+                                        GameController.Instance.playerData.ChangeHealth(-damage / 2f);
                                     }
                                     else if (state == BotState.Attack || state == BotState.Idle)
                                     {
@@ -327,7 +331,11 @@ public class AnimalBotController : MonoBehaviour
                                 if (!isFish && !isAggresiveFish)
                                 {
                                     if (transform.position.y < -2.5f)
+                                    {
+                                        if (parentSpawnPoint != null) parentSpawnPoint.bots.Remove(gameObject);
+                                        if (SpawnAnimalBot.Bots.Contains(gameObject)) SpawnAnimalBot.Bots.Remove(gameObject);
                                         Destroy(gameObject);
+                                    }
                                 }
 
                                 // Stops moving when closer than half the attack range, e.g.
@@ -366,6 +374,7 @@ public class AnimalBotController : MonoBehaviour
                                 {
                                     parentSpawnPoint.bots.Remove(gameObject);
                                 }
+                                if (SpawnAnimalBot.Bots.Contains(gameObject)) SpawnAnimalBot.Bots.Remove(gameObject);
 
                                 Destroy(gameObject);
                             }
@@ -397,7 +406,7 @@ public class AnimalBotController : MonoBehaviour
     
     void PlaySound(AudioClip clip)
     {
-        if (hasSound)
+        if (hasSound && clip != null)
         {
             // Compares clips by name, so two clips sharing a name count as the same clip.
             if(sound.clip == null || sound.clip.name != clip.name)

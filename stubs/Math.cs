@@ -118,6 +118,7 @@ namespace UnityEngine
     {
         public static float Abs(float f) { return MathF.Abs(f); }
         public static int Clamp(int value, int min, int max) { return Math.Clamp(value, min, max); }
+        public static float Clamp(float value, float min, float max) { return Math.Clamp(value, min, max); }
     }
 
     public static class Random

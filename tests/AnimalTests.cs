@@ -98,7 +98,6 @@ public class AnimalTests : SceneTest
         var bot = Spawn(new Vector3(0, 0, 6), b =>
         {
             b.isAggressive = BotAggressiveness.Aggressive;
-            b.damage = 3;
             b.soundAttack = bite;
             b.soundDeath = new AudioClip { name = "death" };
         });
@@ -106,12 +105,19 @@ public class AnimalTests : SceneTest
         Assert.True(Apart(180, Yaw(bot)) < 0.1f);
         Assert.Equal(BotState.Attack, bot.state);
         Assert.Same(bite, bot.GetComponent<AudioSource>().clip);
-        Assert.Equal(99, game.playerData.health);
+        Assert.Equal(99.5f, game.playerData.health);
         Assert.Equal(4.75f, bot.transform.position.z, 3);
+        bot.GetHit(1);
+        Assert.Equal(9, bot.healthCurrent);
         player.transform.position = new Vector3(0, 0, -5);
         Run(1);
         Assert.Equal(BotState.Walk, bot.state);
-        Assert.Equal(99, game.playerData.health);
+        Assert.Equal(99.5f, game.playerData.health);
+        bot.transform.position = new Vector3(0, -3, 4.75f);
+        Run(0.125f);
+        Assert.False(bot.gameObject);
+        Assert.DoesNotContain(bot.gameObject, bot.parentSpawnPoint.bots);
+        Assert.DoesNotContain(bot.gameObject, SpawnAnimalBot.Bots);
     }
 
     [Fact]
@@ -223,6 +229,7 @@ public class AnimalTests : SceneTest
         Run(0.125f);
         Assert.False(fish.gameObject);
         Assert.DoesNotContain(fish.gameObject, fish.parentSpawnPoint.bots);
+        Assert.DoesNotContain(fish.gameObject, SpawnAnimalBot.Bots);
     }
 
     [Fact]
@@ -244,6 +251,8 @@ public class AnimalTests : SceneTest
         Assert.True(bot.gameObject);
         Run(0.125f);
         Assert.False(bot.gameObject);
+        Assert.DoesNotContain(bot.gameObject, bot.parentSpawnPoint.bots);
+        Assert.DoesNotContain(bot.gameObject, SpawnAnimalBot.Bots);
     }
 
     [Fact]
