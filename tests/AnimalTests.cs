@@ -46,6 +46,14 @@ public class SceneTest
         return point.bots[0].GetComponent<AnimalBotController>();
     }
 
+    /// <summary>The bot's object is gone and off its spawn point's list and the shared list.</summary>
+    protected static void AssertRemoved(AnimalBotController bot)
+    {
+        Assert.False(bot.gameObject);
+        Assert.DoesNotContain(bot.gameObject, bot.parentSpawnPoint.bots);
+        Assert.DoesNotContain(bot.gameObject, SpawnAnimalBot.Bots);
+    }
+
     protected static float Yaw(Component c) { return c.transform.rotation.eulerAngles.y; }
     protected static float Apart(float from, float to) { return Math.Abs(((to - from) % 360 + 540) % 360 - 180); }
 }
@@ -115,9 +123,7 @@ public class AnimalTests : SceneTest
         Assert.Equal(99.5f, game.playerData.health);
         bot.transform.position = new Vector3(0, -3, 4.75f);
         Run(0.125f);
-        Assert.False(bot.gameObject);
-        Assert.DoesNotContain(bot.gameObject, bot.parentSpawnPoint.bots);
-        Assert.DoesNotContain(bot.gameObject, SpawnAnimalBot.Bots);
+        AssertRemoved(bot);
     }
 
     [Fact]
@@ -170,7 +176,6 @@ public class AnimalTests : SceneTest
             b.soundGetHit = hit;
         });
         var fish = Spawn(new Vector3(0, 0, -10), b => b.isFish = true);
-        GameObject body = bot.gameObject;
         bot.GetHit(4);
         Assert.Equal(6, bot.healthCurrent);
         Assert.Same(hit, bot.GetComponent<AudioSource>().clip);
@@ -188,11 +193,9 @@ public class AnimalTests : SceneTest
         Assert.Equal(100, game.scores);
         Assert.Equal(100, game.playerData.xp);
         Assert.Equal(new[] { ItemType.FriedMeat, ItemType.AnimalSkin, ItemType.Fish }, game.playerData.inventory);
-        Assert.True(body);
+        Assert.True(bot.gameObject);
         Run(0.25f);
-        Assert.False(body);
-        Assert.DoesNotContain(body, bot.parentSpawnPoint.bots);
-        Assert.DoesNotContain(body, SpawnAnimalBot.Bots);
+        AssertRemoved(bot);
     }
 
     [Fact]
@@ -201,8 +204,7 @@ public class AnimalTests : SceneTest
         var bot = Spawn(new Vector3(0, 0, 10));
         bot.SetActive(false);
         Run(10.25f);
-        Assert.False(bot.gameObject);
-        Assert.DoesNotContain(bot.gameObject, SpawnAnimalBot.Bots);
+        AssertRemoved(bot);
         Assert.Empty(game.playerData.inventory);
         Assert.Equal(0, game.botCounter);
     }
@@ -213,9 +215,7 @@ public class AnimalTests : SceneTest
         var bot = Spawn(new Vector3(0, 0, 10));
         player.transform.position = new Vector3(0, 0, 140);
         Run(0.125f);
-        Assert.False(bot.gameObject);
-        Assert.DoesNotContain(bot.gameObject, bot.parentSpawnPoint.bots);
-        Assert.DoesNotContain(bot.gameObject, SpawnAnimalBot.Bots);
+        AssertRemoved(bot);
     }
 
     [Fact]
@@ -227,9 +227,7 @@ public class AnimalTests : SceneTest
         Assert.True(fish.gameObject);
         player.transform.position = new Vector3(0, 0, 200);
         Run(0.125f);
-        Assert.False(fish.gameObject);
-        Assert.DoesNotContain(fish.gameObject, fish.parentSpawnPoint.bots);
-        Assert.DoesNotContain(fish.gameObject, SpawnAnimalBot.Bots);
+        AssertRemoved(fish);
     }
 
     [Fact]
@@ -250,9 +248,7 @@ public class AnimalTests : SceneTest
         Run(2.875f);
         Assert.True(bot.gameObject);
         Run(0.125f);
-        Assert.False(bot.gameObject);
-        Assert.DoesNotContain(bot.gameObject, bot.parentSpawnPoint.bots);
-        Assert.DoesNotContain(bot.gameObject, SpawnAnimalBot.Bots);
+        AssertRemoved(bot);
     }
 
     [Fact]
