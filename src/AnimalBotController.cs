@@ -36,7 +36,7 @@ public class AnimalBotController : MonoBehaviour
 	public SpawnAnimalBot parentSpawnPoint;
 
 	Transform _playerTrf;
-	Quaternion _tq;
+	Quaternion _heading;
 	public bool hasSound;
 	AudioSource sound;
 	public AudioClip soundAttack;
@@ -56,15 +56,13 @@ public class AnimalBotController : MonoBehaviour
 	Animator _animator;
 	Animation _animation;
 	public float attackTimer;
-	float wtmr;
-	float tmr;
-	float tmrh;
-	Vector3 v0;
+	float pauseTimer;
+	float stateTimer;
 
 	[HideInInspector]
 	public float waterHeight;
 
-	float underWaterTimer;
+	float borderTimer;
     
     Rigidbody _rb;
 
@@ -94,7 +92,6 @@ public class AnimalBotController : MonoBehaviour
 		// hasSound can be set by this line but is never cleared here, so an Inspector value of
 		// true stays true; soundGetHit is not checked, and PlaySound skips a missing clip.
 		if(soundAttack != null && soundDeath != null)hasSound = true;
-    	v0 = transform.position;
     }
     
     void OnEnable()
@@ -193,8 +190,8 @@ public class AnimalBotController : MonoBehaviour
                     // The timer only counts while already above zero; a border trigger nudges it
                     // to 0.01, and after 3 seconds without leaving the border the bot is
                     // destroyed.
-                    underWaterTimer = underWaterTimer > 0f ? underWaterTimer + Time.deltaTime : 0f;
-                    if (underWaterTimer > 3f)
+                    borderTimer = borderTimer > 0f ? borderTimer + Time.deltaTime : 0f;
+                    if (borderTimer > 3f)
                     {
                         if (parentSpawnPoint != null) parentSpawnPoint.bots.Remove(gameObject);
                         if (SpawnAnimalBot.Bots.Contains(gameObject)) SpawnAnimalBot.Bots.Remove(gameObject);
@@ -217,30 +214,30 @@ public class AnimalBotController : MonoBehaviour
 						transform.position += transform.forward * (_runSpeed * 2.5f) * Time.deltaTime;
                     }
 
-                    // wtmr is the 3-second pause set after bouncing off a border or obstacle;
+                    // pauseTimer is the 3-second pause set after bouncing off a border or obstacle;
                     // random state picks and player tracking are skipped until it reaches exactly
                     // 0.
-                    wtmr = wtmr - Time.deltaTime;
-                    if (wtmr <= 0) wtmr = 0;
-                    if (wtmr == 0)
+                    pauseTimer = pauseTimer - Time.deltaTime;
+                    if (pauseTimer <= 0) pauseTimer = 0;
+                    if (pauseTimer == 0)
                     {
-                        tmr += Time.deltaTime;
+                        stateTimer += Time.deltaTime;
                         // Every 2 seconds there is a 1-in-10 chance each of Idle, Run or Walk; the
                         // other 7 draws keep the current state.
-                        if (tmr > 2)
+                        if (stateTimer > 2)
                         {
-                            tmr = 0;
-                            int rd = Random.Range(0, 10);
-                            if (rd == 1)
+                            stateTimer = 0;
+                            int draw = Random.Range(0, 10);
+                            if (draw == 1)
                             {
                                 // Fish never idle; they switch to Walk instead.
                                 ChangeState((isFish||isAggresiveFish) ? BotState.Walk : BotState.Idle);
                             }
-                            else if (rd == 2)
+                            else if (draw == 2)
                             {
                                 ChangeState(BotState.Run);
                             }
-                            else if (rd == 3)
+                            else if (draw == 3)
                             {
                                 ChangeState(BotState.Walk);
                             }
@@ -268,7 +265,7 @@ public class AnimalBotController : MonoBehaviour
                             if (currentDistance < distToFollow && isAggressive == BotAggressiveness.Aggressive)
                             {
                                 _runSpeed = moveSpeed;
-                                transform.rotation = Quaternion.Euler(new Vector3(0, _tq.eulerAngles.y, 0));
+                                transform.rotation = Quaternion.Euler(new Vector3(0, _heading.eulerAngles.y, 0));
                                 // Aggressive fish first match the player's height with vertical
                                 // forces and only aim straight at the player once within 1 unit of
                                 // height.
@@ -301,15 +298,15 @@ public class AnimalBotController : MonoBehaviour
                                     transform.rotation = Quaternion.LookRotation(GameController.Instance.pltr.position - transform.position, Vector3.up);
                                 }
 
-                                _tq = transform.rotation;
+                                _heading = transform.rotation;
                                 // Only the yaw of the look direction is kept so the bot does not
                                 // pitch toward the player.
-                                transform.rotation = Quaternion.Euler(new Vector3(0, _tq.eulerAngles.y, 0));
+                                transform.rotation = Quaternion.Euler(new Vector3(0, _heading.eulerAngles.y, 0));
 
                                 attackTimer = attackTimer > 0 ? attackTimer - Time.deltaTime : 0;
                                 // attackTimer counts down to exactly 0 and gives one bite per
                                 // attackTime seconds.
-                                canAttack = (attackTimer == 0 ? true : false);
+                                canAttack = attackTimer == 0;
 
                                 if (canAttack)
                                 {
@@ -351,12 +348,12 @@ public class AnimalBotController : MonoBehaviour
                             }
                             else if (currentDistance < distToFollow && isAggressive == BotAggressiveness.Defends)
                             {
-                                transform.rotation = Quaternion.Euler(new Vector3(0, _tq.eulerAngles.y, 0));
+                                transform.rotation = Quaternion.Euler(new Vector3(0, _heading.eulerAngles.y, 0));
                                 transform.rotation = Quaternion.LookRotation(GameController.Instance.pltr.position - transform.position, Vector3.up);
-                                _tq = transform.rotation;
+                                _heading = transform.rotation;
                                 // Defensive animals face the player and then turn 180 degrees to
                                 // run away.
-                                transform.rotation = Quaternion.Euler(new Vector3(0, _tq.eulerAngles.y + 180, 0));
+                                transform.rotation = Quaternion.Euler(new Vector3(0, _heading.eulerAngles.y + 180, 0));
                                 _runSpeed = moveSpeed;
                             }
                             else
@@ -434,8 +431,8 @@ public class AnimalBotController : MonoBehaviour
             GameController.Instance.LootTheItem(ItemType.Fish);
         }
         // Kinematic is set first so gravity has no effect on the corpse.
-        GetComponent<Rigidbody>().isKinematic = true;
-		GetComponent<Rigidbody>().useGravity = true;
+        _rb.isKinematic = true;
+		_rb.useGravity = true;
 
         if(!isFish)
         {
@@ -477,24 +474,24 @@ public class AnimalBotController : MonoBehaviour
         if (col.tag != "Player" && healthCurrent > 0)
         {
             // Hitting a botBorder flips a land animal 180 degrees and pauses its AI for 3 seconds;
-            // starting underWaterTimer here means remaining inside the border for 3 seconds
+            // starting borderTimer here means remaining inside the border for 3 seconds
             // destroys it.
             if (col.tag == "botBorder" && !isFish && !isAggresiveFish)
             {
-                wtmr = 3;
+                pauseTimer = 3;
                 _turnSpeed = 0;
-                _tq = transform.rotation;
-                transform.rotation = Quaternion.Euler(new Vector3(0, _tq.eulerAngles.y + 180, 0));
-                underWaterTimer += 0.01f;
+                _heading = transform.rotation;
+                transform.rotation = Quaternion.Euler(new Vector3(0, _heading.eulerAngles.y + 180, 0));
+                borderTimer += 0.01f;
             }
             else if (isFish)
             {
-                wtmr = 3;
+                pauseTimer = 3;
                 _turnSpeed = 0;
-                _tq = transform.rotation;
+                _heading = transform.rotation;
                 // Fish turn back with up to 50 degrees of random spread so they do not bounce on
                 // one line.
-                transform.rotation = Quaternion.Euler(new Vector3(0, _tq.eulerAngles.y + 180 + Random.Range(-50, 50), 0));
+                transform.rotation = Quaternion.Euler(new Vector3(0, _heading.eulerAngles.y + 180 + Random.Range(-50, 50), 0));
             }
         }
     }
@@ -504,7 +501,7 @@ public class AnimalBotController : MonoBehaviour
         {
             if (col.tag == "botBorder" && !isFish && !isAggresiveFish)
             {
-                underWaterTimer = 0f;
+                borderTimer = 0f;
             }
             else if (isFish)
             {
@@ -517,12 +514,12 @@ public class AnimalBotController : MonoBehaviour
     {
         // Only collisions outside the 3-second pause turn the fish, so one contact cannot flip it
         // repeatedly.
-        if(isFish && wtmr == 0)
+        if(isFish && pauseTimer == 0)
         {
-            wtmr = 3;
+            pauseTimer = 3;
             _turnSpeed = 0;
-            _tq = transform.rotation;
-            transform.rotation = Quaternion.Euler(new Vector3(0, _tq.eulerAngles.y + 180 + Random.Range(-50, 50), 0));
+            _heading = transform.rotation;
+            transform.rotation = Quaternion.Euler(new Vector3(0, _heading.eulerAngles.y + 180 + Random.Range(-50, 50), 0));
         }
     }
 
