@@ -41,10 +41,10 @@ public class Boat : MonoBehaviour {
                 pltr.GetComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>().m_UseHeadBob = false;
                 // The skip button is shown and hidden by scale instead of active state, so
                 // GameObject.Find can still locate it.
-                btn.transform.localScale = new Vector3(1, 1, 1);
+                btn.transform.localScale = Vector3.one;
                 pltr.rotation = Quaternion.Euler(pltr.rotation.eulerAngles.x, transform.rotation.eulerAngles.y, pltr.rotation.eulerAngles.z);
                 // Registers this boat with the button so the button can end the ride.
-                btn.GetComponent<BoatBtn>().boat = this.gameObject;
+                btn.GetComponent<BoatBtn>().boat = gameObject;
             }
         }
     }
@@ -55,7 +55,7 @@ public class Boat : MonoBehaviour {
         inBoat = false;
         pltr.GetComponent<Rigidbody>().useGravity = true;
         pltr.GetComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>().m_UseHeadBob = true;
-        btn.transform.localScale = new Vector3(0, 0, 0);
+        btn.transform.localScale = Vector3.zero;
         sndSteps.volume = 1;
     }
 

@@ -7,7 +7,7 @@ public class BoatBtn : MonoBehaviour {
     void Awake()
     {
         // Starts hidden at zero scale; Boat scales it to 1 when the player boards.
-        GetComponent<UnityEngine.UI.Image>().transform.localScale = new Vector3(0, 0, 0);
+        GetComponent<UnityEngine.UI.Image>().transform.localScale = Vector3.zero;
     }
 
     public void SkipBoat()

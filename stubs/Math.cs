@@ -15,6 +15,8 @@ namespace UnityEngine
             this.z = z;
         }
 
+        public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
+        public static Vector3 one { get { return new Vector3(1, 1, 1); } }
         public static Vector3 up { get { return new Vector3(0, 1, 0); } }
         public float magnitude { get { return MathF.Sqrt(x * x + y * y + z * z); } }
 
