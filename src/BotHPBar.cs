@@ -24,7 +24,7 @@ public class BotHPBar : MonoBehaviour {
         {
             // Fill fraction of health, e.g. 3 of 10 gives 0.3 red and 0.7 white; healthMax of 0
             // gives a fraction that is not a number.
-            percentage = ((float)bot.healthCurrent) / ((float)bot.healthMax);
+            percentage = (float)bot.healthCurrent / bot.healthMax;
 
             redBar.localScale = new Vector3(percentage, redBar.localScale.y, redBar.localScale.z);
             whiteBar.localScale = new Vector3(1 - percentage, redBar.localScale.y, redBar.localScale.z);

@@ -31,7 +31,7 @@ public class Rain : MonoBehaviour {
                 t = 0;
                 for (int i = 0; i < 2; i++)
                 {
-                    g = (GameObject)Instantiate(prain, trCamera.position + new Vector3(0, 2, 0), Quaternion.identity);
+                    g = Instantiate(prain, trCamera.position + new Vector3(0, 2, 0), Quaternion.identity);
                     g.transform.parent = prnt;
                     g.transform.position += new Vector3(Random.Range(-range, range), 0, Random.Range(-range, range));
                     g.transform.LookAt(trCamera.position);

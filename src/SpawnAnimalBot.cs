@@ -17,7 +17,7 @@ public class SpawnAnimalBot : MonoBehaviour
     {
         if (bots.Count < count)
         {
-            GameObject g = (GameObject)Instantiate(animal, transform.position, transform.rotation);
+            GameObject g = Instantiate(animal, transform.position, transform.rotation);
             g.GetComponent<AnimalBotController>().parentSpawnPoint = this;
             bots.Add(g);
             Bots.Add(g);

@@ -35,6 +35,11 @@ namespace UnityEngine
             return copy;
         }
 
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        {
+            return (T)Instantiate((Object)original, position, rotation);
+        }
+
         static GameObject Copy(GameObject original, Transform parent, Dictionary<object, object> map)
         {
             var copy = new GameObject(original.name) { tag = original.tag, activeSelf = original.activeSelf };
