@@ -56,6 +56,6 @@ public class DayNightSurvival : MonoBehaviour {
         RenderSettings.ambientLight = ambColor;
 
         // Exposure runs from 0 at time 0 up to 0.9 at time 1.
-        skybox.SetFloat("_Exposure", 0 + 0.9f*time);
+        skybox.SetFloat("_Exposure", 0.9f*time);
     }
 }

@@ -7,8 +7,7 @@ public class ShowHide : MonoBehaviour {
     public GameObject btn1;
     public GameObject btn2;
 
-    bool b;
-    int i;
+    bool menuOpen;
 
     /// <summary>
     /// The two buttons are shown while at least one menu object is active and hidden otherwise;
@@ -16,14 +15,14 @@ public class ShowHide : MonoBehaviour {
     /// </summary>
     void Update()
     {
-        b = false;
+        menuOpen = false;
         foreach (GameObject g in menu)
         {
             if (g.activeSelf == true)
-                b = true;
+                menuOpen = true;
         }
 
-        if (b)
+        if (menuOpen)
         {
             // SetActive is only called when the state actually changes.
             if (btn1.activeSelf == false)
