@@ -158,7 +158,7 @@ namespace UnityEngine
         Transform _parent;
         public Vector3 localPosition;
         public Quaternion localRotation = Quaternion.identity;
-        public Vector3 localScale = new Vector3(1, 1, 1);
+        public Vector3 localScale = Vector3.one;
 
         public Vector3 position
         {

@@ -92,8 +92,8 @@ public class WorldTests : SceneTest
         Run(1);
         CrossPlatformInputManager.SetAxis("Vertical", 0);
         CrossPlatformInputManager.SetAxis("Horizontal", 0);
-        Assert.Equal(new Vector3(0, 0, 0), boat.GetComponent<Rigidbody>().velocity);
-        Assert.Equal(new Vector3(0, 0, 0), boat.GetComponent<Rigidbody>().angularVelocity);
+        Assert.Equal(Vector3.zero, boat.GetComponent<Rigidbody>().velocity);
+        Assert.Equal(Vector3.zero, boat.GetComponent<Rigidbody>().angularVelocity);
         btn.SkipBoat();
         Run(4.5f);
         boat.gameObject.SendMessage("OnTriggerEnter", feet);
